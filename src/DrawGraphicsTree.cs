@@ -343,7 +343,7 @@ namespace _3D_FileExplorer
                     //cylinder
                     tempCylTree.Add(new Cylinder(n.translation, n.rotation,
                         new Color((byte)(180f / n.Weight), (byte)(180f / n.Weight), (byte)(180f / n.Weight)),
-                        n.Name, n.ShortName, n.Type, n.id, n.Weight, n.filesCount, n.Height, n.Radius, Fe.par.cylinderFaces, Vector3.Zero, n.Branchlevel));
+                        n.Name, n.ShortName, n.Type, n.id, n.Weight, n.FilesCount, n.Height, n.Radius, Fe.par.cylinderFaces, Vector3.Zero, n.Branchlevel));
                 }
                 else
                 {
