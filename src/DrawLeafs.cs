@@ -384,7 +384,11 @@ namespace _3D_FileExplorer
         {
             try
             {
-                Process.Start(path);
+                // Mono hands a document to no program of its own: xdg-open does
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start("xdg-open", "\"" + path + "\"");
+                else
+                    Process.Start(path);
             }
             catch (Exception) { }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -78,13 +79,48 @@ namespace _3D_FileExplorer.Tests
             get { return DrawGraphicsTree.cgt.gTree[0].Name; }
         }
 
+        static object Field(string name)
+        {
+            return typeof(DrawGraphicsTree).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        }
+
+        // the drawn tree, and whether a new one is being built
+        public List<Primitives> Tree
+        {
+            get { return (List<Primitives>)Field("cylTree"); }
+        }
+        public bool Busy
+        {
+            get { return (bool)Field("threadIsRunning"); }
+        }
+
+        // waits until the tree of the path is drawn
+        public void Shown(string path)
+        {
+            WaitFor(() => !Busy && RootPath == path);
+            Frames(12);
+        }
+
         // loads a folder as the user does through the path box
         public void Load(string path)
         {
             Ui(() => Form.PathTextBox.Text = path);
             Raise(Form.PathTextBox, "OnKeyDown", new KeyEventArgs(Keys.Return));
-            WaitFor(() => RootPath == path);
-            Frames(5);
+            Shown(path);
+        }
+
+        // the pointer over a point of the scene
+        public void Point(Microsoft.Xna.Framework.Vector3 at)
+        {
+            Microsoft.Xna.Framework.Vector3 screen = Fe.graphics.GraphicsDevice.Viewport.Project(at,
+                Fe.camera.projection, Fe.camera.view, Microsoft.Xna.Framework.Matrix.Identity);
+            Mouse("OnMouseMove", MouseButtons.None, (int)screen.X, (int)screen.Y);
+            Frames(12);
+        }
+
+        public void Mouse(string method, MouseButtons button, int x, int y)
+        {
+            Raise(Fe.canvas, method, new MouseEventArgs(button, 1, x, y, 0));
         }
 
         public void Dispose()
