@@ -28,12 +28,15 @@ namespace _3D_FileExplorer.Tests
                 Form = new MainForm();
                 Program.game = Game = new Fe(Form, Form.GetCanvas(), Form.MenuStrip);
                 Form.Show();
+                Form.TopMost = true;
                 foreach (Action action in work.GetConsumingEnumerable())
                     action();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             WaitFor(() => DrawGraphicsTree.cgt != null && Fe.camera.cameraPosition != new Microsoft.Xna.Framework.Vector3(0, 0, 50));
+            Mouse("OnMouseDown", MouseButtons.Left, 1, 1);   // the user's first click gives the canvas the focus
+            Mouse("OnMouseUp", MouseButtons.Left, 1, 1);
         }
 
         public void Ui(Action action)
@@ -94,10 +97,10 @@ namespace _3D_FileExplorer.Tests
             get { return (bool)Field("threadIsRunning"); }
         }
 
-        // waits until the tree of the path is drawn
+        // waits until the tree of the path is drawn and the camera has come to it
         public void Shown(string path)
         {
-            WaitFor(() => !Busy && RootPath == path);
+            WaitFor(() => !Busy && RootPath == path && !Game.Components.OfType<CameraAnimation>().Any());
             Frames(12);
         }
 
