@@ -32,7 +32,7 @@ namespace _3D_FileExplorer
             this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip = new System.Windows.Forms.StatusStrip();
-            this.statusLabel = new System.Windows.Forms.ToolStripStatusLabel();
+            this.statusLabel = new ThreadSafeStatusLabel();
             this.progressBar = new System.Windows.Forms.ToolStripProgressBar();
             this.canvas = new System.Windows.Forms.Panel();
             this.pathTextBox = new System.Windows.Forms.TextBox();
@@ -133,7 +133,7 @@ namespace _3D_FileExplorer
         private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
         private System.Windows.Forms.StatusStrip statusStrip;
-        private System.Windows.Forms.ToolStripStatusLabel statusLabel;
+        private ThreadSafeStatusLabel statusLabel;
         private System.Windows.Forms.ToolStripProgressBar progressBar;
         private System.Windows.Forms.Panel canvas;
         private System.Windows.Forms.TextBox pathTextBox;

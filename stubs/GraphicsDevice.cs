@@ -53,6 +53,8 @@ namespace Microsoft.Xna.Framework.Graphics
             canvas.Clear(color.ToDrawing());
         }
 
+        static readonly VertexPositionColorTexture hidden = new VertexPositionColorTexture { Position = new Vector3(float.NaN, float.NaN, float.NaN) };
+
         public void DrawIndexedPrimitives(PrimitiveType primitiveType, int baseVertex, int minVertexIndex,
             int numVertices, int startIndex, int primitiveCount)
         {
@@ -61,7 +63,12 @@ namespace Microsoft.Xna.Framework.Graphics
             int count = primitiveType == PrimitiveType.TriangleList ? primitiveCount * 3 : primitiveCount + 1;
             VertexPositionColorTexture[] list = new VertexPositionColorTexture[count];
             for (int i = 0; i < count; i++)
-                list[i] = vertices[baseVertex + Convert.ToInt32(indices.GetValue(startIndex + i))];
+            {
+                // as on the device, an index outside the buffers draws nothing rather than failing
+                int at = startIndex + i;
+                int index = at < indices.Length ? baseVertex + Convert.ToInt32(indices.GetValue(at)) : -1;
+                list[i] = index >= 0 && index < vertices.Length ? vertices[index] : hidden;
+            }
             Paint(primitiveType, list, 0, primitiveCount);
         }
 
@@ -93,7 +100,7 @@ namespace Microsoft.Xna.Framework.Graphics
                 {
                     VertexPositionColorTexture vertex = vertices[offset + p * step + c];
                     Num.Vector4 clip = Num.Vector4.Transform(new Num.Vector4(vertex.Position.ToNumerics(), 1f), transform);
-                    if (clip.W <= 0f || clip.Z < 0f || clip.Z > clip.W)
+                    if (!(clip.W > 0f) || clip.Z < 0f || clip.Z > clip.W)
                         visible = false;
                     triangle.points[c] = new PointF((clip.X / clip.W + 1f) / 2f * Viewport.Width,
                         (1f - clip.Y / clip.W) / 2f * Viewport.Height);

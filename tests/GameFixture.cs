@@ -97,6 +97,14 @@ namespace _3D_FileExplorer.Tests
             get { return (bool)Field("threadIsRunning"); }
         }
 
+        // a frame that starts building a tree, then the wait for it outside the game: the tree is
+        // copied before the pointer picks again (CopyCyltree flies the camera to a picked cylinder)
+        public void Build()
+        {
+            Frames(1);
+            Assert.True(SpinWait.SpinUntil(() => (bool)Field("cylTreeReady") || !Busy, 10000));
+        }
+
         // waits until the tree of the path is drawn and the camera has come to it
         public void Shown(string path)
         {

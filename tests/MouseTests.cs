@@ -49,7 +49,7 @@ namespace _3D_FileExplorer.Tests
                 game.Point(cube.center);
                 Assert.Same(cube, DrawGraphicsTree.pickedPrimitive);
                 game.Mouse("OnMouseClick", MouseButtons.Left, 0, 0);
-                game.Frames(2);
+                game.Build();
                 DrawLeafs leafs = game.Game.Components.OfType<DrawLeafs>().Single();
                 game.WaitFor(() => leafs.gLeafs.Count == 96);
 
