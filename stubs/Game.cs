@@ -59,14 +59,15 @@ namespace Microsoft.Xna.Framework
             get { return graphicsDeviceManager == null ? null : graphicsDeviceManager.GraphicsDevice; }
         }
 
-        // True while the window that the game draws into is the active one.
+        // True while the window that the game draws into is the active one; where no window manager
+        // activates windows (Xvfb), no window is active and a shown one counts as active.
         public bool IsActive
         {
             get
             {
                 Control target = GraphicsDevice == null ? null : GraphicsDevice.target;
                 Form form = target == null ? null : target.FindForm();
-                return form != null && (Form.ActiveForm == form || form.ContainsFocus);
+                return form != null && form.Visible && (Form.ActiveForm == form || Form.ActiveForm == null);
             }
         }
 

@@ -35,8 +35,6 @@ namespace _3D_FileExplorer.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             WaitFor(() => DrawGraphicsTree.cgt != null && Fe.camera.cameraPosition != new Microsoft.Xna.Framework.Vector3(0, 0, 50));
-            Mouse("OnMouseDown", MouseButtons.Left, 1, 1);   // the user's first click gives the canvas the focus
-            Mouse("OnMouseUp", MouseButtons.Left, 1, 1);
         }
 
         public void Ui(Action action)
