@@ -18,6 +18,8 @@ namespace _3D_FileExplorer.Tests
         public readonly string Root = Folders.Make();
         public MainForm Form;
         public Fe Game;
+        public CreateGraphicsTree Started;   // the tree and the camera once the game has started
+        public Microsoft.Xna.Framework.Vector3 StartCamera;
         readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
 
         public GameFixture()
@@ -34,7 +36,9 @@ namespace _3D_FileExplorer.Tests
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            WaitFor(() => DrawGraphicsTree.cgt != null && Fe.camera.cameraPosition != new Microsoft.Xna.Framework.Vector3(0, 0, 50));
+            WaitFor(() => DrawGraphicsTree.cgt != null && !Game.Components.OfType<CameraAnimation>().Any());
+            Started = DrawGraphicsTree.cgt;
+            StartCamera = Fe.camera.cameraPosition;
         }
 
         public void Ui(Action action)

@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace _3D_FileExplorer.Tests
@@ -14,12 +15,13 @@ namespace _3D_FileExplorer.Tests
         }
 
         [Fact]
-        public void StartShowsTheTreeOfTheDefaultPath()
+        public void StartShowsTheTreeOfTheDefaultPathAndMovesTheCameraToIt()
         {
-            game.Load(game.Root);
             Assert.True(game.Form.Visible);
-            Assert.Equal(new[] { "docs", "many", "music" },
-                DrawGraphicsTree.cgt.gTree[0].Branch.Where(n => n.Dir).Select(n => n.ShortName));
+            Assert.Equal(game.Root, game.Started.gTree[0].Name);
+            Assert.Equal(new[] { "docs", "many", "music" }, game.Started.gTree[0].Branch.Where(n => n.Dir).Select(n => n.ShortName));
+            // Fe places the camera at (0, 0, 50); CameraAnimation flies it to the tree
+            Assert.NotEqual(new Vector3(0, 0, 50), game.StartCamera);
         }
     }
 }
