@@ -32,7 +32,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public static Color Gray => new Color(128, 128, 128);
         public static Color Orange => new Color(255, 165, 0);
         public static Color YellowGreen => new Color(154, 205, 50);
-        public static Color TransparentBlack => new Color(new Color(0, 0, 0), (byte)0);
 
         internal System.Drawing.Color ToDrawing() => System.Drawing.Color.FromArgb(A, R, G, B);
 

@@ -7,15 +7,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Microsoft.Xna.Framework.Content
 {
-    public class ContentLoadException : Exception
-    {
-        public ContentLoadException(string message)
-            : base(message)
-        {
-        }
-    }
-
-    // Loads RootDirectory/<name>.png as a Texture2D and RootDirectory/<name>.spritefont as a SpriteFont, each once.
+    // Loads RootDirectory/<name>.png as a Texture2D and RootDirectory/<name>.spritefont as a SpriteFont, each once;
+    // a missing asset throws.
     public class ContentManager
     {
         readonly Dictionary<string, object> loaded = new Dictionary<string, object>();
@@ -37,8 +30,6 @@ namespace Microsoft.Xna.Framework.Content
                 if (!loaded.TryGetValue(path, out asset))
                 {
                     string file = path + (typeof(T) == typeof(SpriteFont) ? ".spritefont" : ".png");
-                    if (!File.Exists(file))
-                        throw new ContentLoadException("File not found: " + file);
                     if (typeof(T) == typeof(SpriteFont))
                     {
                         XmlDocument description = new XmlDocument();

@@ -13,12 +13,9 @@ namespace Microsoft.Xna.Framework
     public class GameTime
     {
         public TimeSpan TotalGameTime { get; private set; }
-        public TimeSpan ElapsedGameTime { get; private set; }
-
-        internal GameTime(TimeSpan total, TimeSpan elapsed)
+        internal GameTime(TimeSpan total)
         {
             TotalGameTime = total;
-            ElapsedGameTime = elapsed;
         }
     }
 
@@ -99,7 +96,7 @@ namespace Microsoft.Xna.Framework
             if (exiting)
                 return;
             totalTime += frame;
-            GameTime gameTime = new GameTime(totalTime, frame);
+            GameTime gameTime = new GameTime(totalTime);
             Update(gameTime);
             Draw(gameTime);
             if (GraphicsDevice != null)
@@ -116,18 +113,12 @@ namespace Microsoft.Xna.Framework
             foreach (GameComponent component in new List<GameComponent>(Components))
                 component.Initialize();
             initialized = true;
-            LoadContent();
-        }
-
-        protected virtual void LoadContent()
-        {
         }
 
         protected virtual void Update(GameTime gameTime)
         {
             foreach (GameComponent component in new List<GameComponent>(Components))
-                if (component.Enabled)
-                    component.Update(gameTime);
+                component.Update(gameTime);
         }
 
         protected virtual void Draw(GameTime gameTime)
@@ -135,7 +126,7 @@ namespace Microsoft.Xna.Framework
             foreach (GameComponent component in new List<GameComponent>(Components))
             {
                 DrawableGameComponent drawable = component as DrawableGameComponent;
-                if (drawable != null && drawable.Visible)
+                if (drawable != null)
                     drawable.Draw(gameTime);
             }
         }
@@ -175,12 +166,10 @@ namespace Microsoft.Xna.Framework
     public class GameComponent : IDisposable
     {
         public Game Game { get; private set; }
-        public bool Enabled { get; set; }
 
         public GameComponent(Game game)
         {
             Game = game;
-            Enabled = true;
         }
 
         public virtual void Initialize()
@@ -206,12 +195,9 @@ namespace Microsoft.Xna.Framework
 
     public class DrawableGameComponent : GameComponent
     {
-        public bool Visible { get; set; }
-
         public DrawableGameComponent(Game game)
             : base(game)
         {
-            Visible = true;
         }
 
         public GraphicsDevice GraphicsDevice

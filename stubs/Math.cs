@@ -32,8 +32,6 @@ namespace Microsoft.Xna.Framework
         public static Vector3 operator -(Vector3 v) => new Vector3(-v.X, -v.Y, -v.Z);
         public static Vector3 operator *(Vector3 a, Vector3 b) => new Vector3(a.X * b.X, a.Y * b.Y, a.Z * b.Z);
         public static Vector3 operator *(Vector3 v, float s) => new Vector3(v.X * s, v.Y * s, v.Z * s);
-        public static Vector3 operator *(float s, Vector3 v) => new Vector3(v.X * s, v.Y * s, v.Z * s);
-        public static Vector3 operator /(Vector3 v, float s) => new Vector3(v.X / s, v.Y / s, v.Z / s);
         public static bool operator ==(Vector3 a, Vector3 b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
@@ -76,7 +74,6 @@ namespace Microsoft.Xna.Framework
         public static Matrix operator *(Matrix a, Matrix b) => From(a.ToNumerics() * b.ToNumerics());
 
         public Vector3 Up => new Vector3(M21, M22, M23);
-        public Vector3 Translation => new Vector3(M41, M42, M43);
 
         public static Matrix CreateRotationX(float radians) => From(N.Matrix4x4.CreateRotationX(radians));
         public static Matrix CreateRotationY(float radians) => From(N.Matrix4x4.CreateRotationY(radians));
