@@ -12,6 +12,7 @@ namespace _3D_FileExplorer
 
         static SpriteBatch spriteBatch;
         static SpriteFont font;
+        static Texture2D textBack;
 
         public LeafPrimitive(Vector3 center, string name, string shortName, string type, long id, float weight, Matrix translation)
             : base(translation, Matrix.Identity, Color.White, name, shortName, type, id, weight)
@@ -68,12 +69,16 @@ namespace _3D_FileExplorer
                 {
                     spriteBatch = new SpriteBatch(Device);
                     font = Fe.content.Load<SpriteFont>("Fonts/Arial");
+                    textBack = Fe.content.Load<Texture2D>("Textures/textback");
                 }
+                // the short name on a board, as Interface shows the message board
                 Vector3 screen = Device.Viewport.Project(Vector3.Transform(Vector3.Zero, fulltransform),
                     camera.projection, camera.view, Matrix.Identity);
                 spriteBatch.Begin();
-                spriteBatch.DrawString(font, shortName, new Vector2(screen.X + 20, screen.Y), Color.Yellow,
-                    0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
+                spriteBatch.Draw(textBack, new Vector2(screen.X + 20, screen.Y), null, new Color(Color.YellowGreen, 0.8f), 0,
+                    Vector2.Zero, new Vector2(shortName.Length * 0.0175f, 0.18f), SpriteEffects.None, 1f);
+                spriteBatch.DrawString(font, shortName, new Vector2(screen.X + 22, screen.Y + 1), Color.Black,
+                    0, Vector2.Zero, 0.2f, SpriteEffects.None, 0);
                 spriteBatch.End();
             }
         }
