@@ -13,6 +13,7 @@ namespace Microsoft.Xna.Framework
     public class GameTime
     {
         public TimeSpan TotalGameTime { get; private set; }
+
         internal GameTime(TimeSpan total)
         {
             TotalGameTime = total;
