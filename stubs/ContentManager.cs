@@ -22,8 +22,7 @@ namespace Microsoft.Xna.Framework.Content
 
         public T Load<T>(string assetName)
         {
-            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, RootDirectory,
-                assetName.Replace('\\', '/')).Replace('\\', '/');
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, RootDirectory, assetName).Replace('\\', '/');
             object asset;
             lock (loaded)
             {
