@@ -163,6 +163,7 @@ namespace _3D_FileExplorer
                             }
                             catch (Exception)
                             {
+                                pickedPrimitive = cylTree[0];
                             }
                             pickedPrimitive.ChangeColor(Color.Yellow);
                         }

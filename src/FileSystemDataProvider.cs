@@ -61,7 +61,7 @@ namespace _3D_FileExplorer
 
         public bool VerifyPath(string path)
         {
-            return Directory.Exists(GetName(path));
+            return !string.IsNullOrWhiteSpace(path) && Directory.Exists(GetName(path));
         }
 
         public string GetNoDotsShortName(string name)

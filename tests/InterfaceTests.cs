@@ -32,12 +32,16 @@ namespace _3D_FileExplorer.Tests
             string docs = Path.Combine(game.Root, "docs");
             game.Load(docs);
 
-            game.Ui(() => game.Form.PathTextBox.Text = Path.Combine(game.Root, "docs", "a.txt"));
-            game.Raise(game.Form.PathTextBox, "OnKeyDown", new KeyEventArgs(Keys.Return));
-            game.Frames(12);
-            Assert.StartsWith("Path not found", game.Form.StatusLabel.Text);
-            Assert.False(game.Busy);
-            Assert.Equal(docs, game.RootPath);
+            foreach (string path in new[] { Path.Combine(game.Root, "docs", "a.txt"), "" })
+            {
+                game.Ui(() => game.Form.StatusLabel.Text = "");
+                game.Ui(() => game.Form.PathTextBox.Text = path);
+                game.Raise(game.Form.PathTextBox, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                game.Frames(12);
+                Assert.StartsWith("Path not found", game.Form.StatusLabel.Text);
+                Assert.False(game.Busy);
+                Assert.Equal(docs, game.RootPath);
+            }
         }
     }
 }

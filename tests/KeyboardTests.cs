@@ -34,6 +34,23 @@ namespace _3D_FileExplorer.Tests
         }
 
         [Fact]
+        public void AnEmptyFolderIsPickedAndNamed()
+        {
+            game.Load(game.Root);
+            string empty = Directory.CreateDirectory(game.Root + "-empty").FullName;
+            try
+            {
+                game.Load(empty);
+                Assert.Equal(empty, DrawGraphicsTree.pickedPrimitive.name);
+                Assert.Equal(Path.GetFileName(empty), Interface.messageBoard);
+            }
+            finally
+            {
+                Directory.Delete(empty);
+            }
+        }
+
+        [Fact]
         public void EnterOnACubeShowsItsFilesAndOpensOne()
         {
             string many = Path.Combine(game.Root, "many");
