@@ -119,9 +119,9 @@ namespace _3D_FileExplorer
 
 
                 // vertical movement
-                cameraDirection = Vector3.Transform(cameraDirection, Matrix.CreateFromAxisAngle(Vector3.Cross(cameraUp, cameraDirection),
+                cameraDirection = Vector3.Transform(cameraDirection, Matrix.CreateFromAxisAngle(Vector3.Normalize(Vector3.Cross(cameraUp, cameraDirection)),
                     MathHelper.ToRadians(0.45f) * verticalMouse));
-                cameraUp = Vector3.Transform(cameraUp, Matrix.CreateFromAxisAngle(Vector3.Cross(cameraUp, cameraDirection),
+                cameraUp = Vector3.Transform(cameraUp, Matrix.CreateFromAxisAngle(Vector3.Normalize(Vector3.Cross(cameraUp, cameraDirection)),
                     MathHelper.ToRadians(0.45f) * verticalMouse));
 
                 // horizontal movement

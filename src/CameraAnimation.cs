@@ -69,7 +69,7 @@ namespace _3D_FileExplorer
         public override void Update(GameTime gameTime)
         {
             // smoothly update camera position.
-            if (animationProgress <= 1)
+            if (animationProgress < 1 + Fe.par.DollyInSpeed)
             {
                 Fe.camera.cameraPosition = Vector3.SmoothStep(oldCameraPosition, this.position, animationProgress);
                 Fe.camera.cameraDirection = Vector3.SmoothStep(oldCameraDirection, this.direction, animationProgress);

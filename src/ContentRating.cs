@@ -57,11 +57,13 @@ namespace _3D_FileExplorer
             // 1. Se crea un objeto serializer, y se le informa del tipo de objetos a deserializar
             XmlSerializer serializer = new XmlSerializer(typeof(ContentRating));
 
-            TextReader ReadFileStream = new StreamReader(Environment.CurrentDirectory + "/XMLfiles/contentRating.xml");
-            ContentRating cr = (ContentRating)serializer.Deserialize(ReadFileStream);
-            ReadFileStream.Close(); // obligatorio cerrar 
+            using (TextReader ReadFileStream = new StreamReader(Environment.CurrentDirectory + "/XMLfiles/contentRating.xml"))
+            {
+                ContentRating cr = (ContentRating)serializer.Deserialize(ReadFileStream);
+                ReadFileStream.Close(); // obligatorio cerrar 
 
-            return cr;
+                return cr;
+            }
         }
     }    
     

@@ -47,12 +47,12 @@ namespace _3D_FileExplorer
         {
             if (gameTime == null)
                 throw new ArgumentNullException("gameTime");
+            position.X = Mouse.GetState().X;
+            position.Y = Mouse.GetState().Y;
             if (Game.IsActive)
             {
                 cursorRay = CalculateCursorRay(Fe.camera.projection, Fe.camera.view, ((Fe)Game).GraphicsDevice);
             }
-            position.X = Mouse.GetState().X;
-            position.Y = Mouse.GetState().Y;
             base.Update(gameTime);
         }
 

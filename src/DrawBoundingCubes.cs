@@ -34,7 +34,7 @@ namespace _3D_FileExplorer
         }
         protected override void LoadContent()
         {
-            cgt = new CreateGraphicsTree("C:\\users/admin", Matrix.Identity, Matrix.Identity, 3);
+            cgt = new CreateGraphicsTree(Fe.par.defaultPath, Matrix.Identity, Matrix.Identity, 3);
             goTree(cgt.gTree);
 
             base.LoadContent();

@@ -223,22 +223,25 @@ namespace _3D_FileExplorer
             if (Fe.par.keyBoardControl == false)
                 DrawMouseLabel();
 
-            //enable camera animation
-            if (Fe.par.enableCameraDollyIn == true)
-                if (enableCameraAnimation == true)
+            lock (objectLock)
+            {
+                //enable camera animation
+                if (Fe.par.enableCameraDollyIn == true)
+                    if (enableCameraAnimation == true)
+                    {
+                        CameraAnimation ca = new CameraAnimation(Fe.camera, tempCylTree[0].center,
+                         tempCylTree[0].boudingSphere.Radius, tempCylTree[0].rotation.Up, Game, true);
+                        Game.Components.Add(ca);
+                        enableCameraAnimation = false;
+                    }
+                //enable camera animation while pressing "levelUp" button
+                if (levelUpSetCamera == true)
                 {
                     CameraAnimation ca = new CameraAnimation(Fe.camera, tempCylTree[0].center,
-                     tempCylTree[0].boudingSphere.Radius, tempCylTree[0].rotation.Up, Game, true);
+                         tempCylTree[0].boudingSphere.Radius, tempCylTree[0].rotation.Up, Game, false);
                     Game.Components.Add(ca);
-                    enableCameraAnimation = false;
+                    levelUpSetCamera = false;
                 }
-            //enable camera animation while pressing "levelUp" button
-            if (levelUpSetCamera == true)
-            {
-                CameraAnimation ca = new CameraAnimation(Fe.camera, tempCylTree[0].center,
-                     tempCylTree[0].boudingSphere.Radius, tempCylTree[0].rotation.Up, Game, false);
-                Game.Components.Add(ca);
-                levelUpSetCamera = false;
             }
 
 
@@ -363,6 +366,7 @@ namespace _3D_FileExplorer
         static void LoadBigBuffer(GraphicsDevice Device)
         {
             //cylinders buffers
+            if (cylinderVertexBuffer != null) { cylinderVertexBuffer.Dispose(); cylinderIndexBuffer.Dispose(); }
             cylinderVertexBuffer = new VertexBuffer(Device,
                 typeof(VertexPositionColorTexture), Primitives.bigCylinderVertices.Count, BufferUsage.WriteOnly);
             cylinderIndexBuffer = new IndexBuffer(Device, typeof(int), Primitives.bigCylinderIndices.Count, BufferUsage.None);
@@ -375,6 +379,7 @@ namespace _3D_FileExplorer
             //cubes buffers
             if (Primitives.bigCubeVertices.Count > 0)
             {
+                if (cubeVertexBuffer != null) { cubeVertexBuffer.Dispose(); cubeIndexBuffer.Dispose(); }
                 cubeVertexBuffer = new VertexBuffer(Device,
                     typeof(VertexPositionColorTexture), Primitives.bigCubeVertices.Count, BufferUsage.WriteOnly);
                 cubeIndexBuffer = new IndexBuffer(Device, typeof(int), Primitives.bigCubeIndices.Count, BufferUsage.None);
@@ -532,9 +537,12 @@ namespace _3D_FileExplorer
                     * Matrix.CreateRotationX(MathHelper.PiOver2) * rotation, translation, level);
             }
 
-            tempCylTree.Clear();
-            //create drawable tree and place it in temporary tree buffer
-            GoTree(cgt.gTree, Matrix.Identity, "",Matrix.Identity);
+            lock (objectLock)
+            {
+                tempCylTree.Clear();
+                //create drawable tree and place it in temporary tree buffer
+                GoTree(cgt.gTree, Matrix.Identity, "",Matrix.Identity);
+            }
             //copy data into current tree buffer
             cylTreeReady = true; 
 

@@ -280,7 +280,7 @@ namespace _3D_FileExplorer
 
                 for (int i = 0; i < gLeafs.Count; i++)
                 {
-                    gLeafs[i].fulltransform *= Rotate(MathHelper.ToRadians(-5.625f), axis, ((LeafPrimitive)tempGleafs[i]).branchTranslation);
+                    gLeafs[i].fulltransform *= Rotate(MathHelper.ToRadians(-5.625f), axis, ((LeafPrimitive)gLeafs[i]).branchTranslation);
                 }
             }
             if (Fe.mouseWheelState < scrollWheelValue)
@@ -290,7 +290,7 @@ namespace _3D_FileExplorer
                 // set rotation for every object.
                 for (int i = 0; i < gLeafs.Count; i++)
                 {
-                    gLeafs[i].fulltransform *= Rotate(MathHelper.ToRadians(5.625f), axis, ((LeafPrimitive)tempGleafs[i]).branchTranslation);
+                    gLeafs[i].fulltransform *= Rotate(MathHelper.ToRadians(5.625f), axis, ((LeafPrimitive)gLeafs[i]).branchTranslation);
                     
                 }
             }

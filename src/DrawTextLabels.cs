@@ -53,9 +53,9 @@ namespace _3D_FileExplorer
                         screenSpace2D.Y = screenSpace.Y;
 
                         spriteBatch.Begin();
-                        spriteBatch.DrawString(font, actualPrimitive.type, screenSpace2D, Color.White, 0, Vector2.Zero, outScale / 4, SpriteEffects.None, 0f);
-                        screenSpace2D.X = screenSpace2D.X - 1;
                         spriteBatch.DrawString(font, actualPrimitive.type, screenSpace2D, Color.Black, 0, Vector2.Zero, outScale / 4, SpriteEffects.None, 0f);
+                        screenSpace2D.X = screenSpace2D.X - 1;
+                        spriteBatch.DrawString(font, actualPrimitive.type, screenSpace2D, Color.White, 0, Vector2.Zero, outScale / 4, SpriteEffects.None, 0f);
                         spriteBatch.End();
                     }
                 }

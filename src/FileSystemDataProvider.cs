@@ -69,9 +69,11 @@ namespace _3D_FileExplorer
             return Path.GetFileNameWithoutExtension(GetShortName(name));
         }
 
-        // full path, with environment variables expanded (their names in any case, as on Windows)
+        // full path; one that is not there as written has its environment variables expanded (their names in any case, as on Windows)
         public string GetName(string id)
         {
+            if (File.Exists(id) || Directory.Exists(id))
+                return Path.GetFullPath(id);
             string expanded = Regex.Replace(id, "%([^%]+)%", m =>
                 Environment.GetEnvironmentVariables().Keys.Cast<string>()
                     .Where(k => string.Equals(k, m.Groups[1].Value, StringComparison.OrdinalIgnoreCase))

@@ -29,7 +29,7 @@ namespace _3D_FileExplorer
             string branchIndent = indent + "  ";
             
             foreach (Node node in Branch)
-                builder.Append(branchIndent).Append(node.PrintIndent(branchIndent));
+                builder.Append(node.PrintIndent(branchIndent));
 
             return builder.ToString();
         }

@@ -55,11 +55,13 @@ namespace _3D_FileExplorer
         {
 
             XmlSerializer xs = new XmlSerializer(typeof(Parameters));
-            TextReader tr = new StreamReader(Environment.CurrentDirectory + @"/XMLfiles/parameters.xml");
-            Parameters parameters = ((Parameters)xs.Deserialize(tr));
+            using (TextReader tr = new StreamReader(Environment.CurrentDirectory + @"/XMLfiles/parameters.xml"))
+            {
+                Parameters parameters = ((Parameters)xs.Deserialize(tr));
 
-            tr.Close();
-            return parameters;
+                tr.Close();
+                return parameters;
+            }
         }
     }
 }

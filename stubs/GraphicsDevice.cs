@@ -167,6 +167,11 @@ namespace Microsoft.Xna.Framework.Graphics
             Array.Copy(data, startIndex, copy, 0, elementCount);
             this.data = copy;
         }
+
+        public void Dispose()
+        {
+            data = null;
+        }
     }
 
     public class IndexBuffer
@@ -180,6 +185,11 @@ namespace Microsoft.Xna.Framework.Graphics
         public void SetData<T>(T[] data)
         {
             this.data = (T[])data.Clone();
+        }
+
+        public void Dispose()
+        {
+            data = null;
         }
     }
 

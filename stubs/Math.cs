@@ -44,6 +44,12 @@ namespace Microsoft.Xna.Framework
             if (length > 0) { X /= length; Y /= length; Z /= length; }
         }
 
+        public static Vector3 Normalize(Vector3 value)
+        {
+            value.Normalize();
+            return value;
+        }
+
         public float Length() => (float)Math.Sqrt(X * X + Y * Y + Z * Z);
 
         public static Vector3 Transform(Vector3 position, Matrix m) => From(N.Vector3.Transform(position.ToNumerics(), m.ToNumerics()));

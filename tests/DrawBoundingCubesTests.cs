@@ -1,7 +1,5 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Xunit;
@@ -29,26 +27,21 @@ namespace _3D_FileExplorer.Tests
         }
 
         [Fact]
-        public void BuildsABoxForEachNodeOfItsTree()
+        public void BuildsABoxForEachNodeOfTheDefaultTree()
         {
-            // its fixed path C:\users/admin is a folder relative to the current one here
-            string users = Path.Combine(Environment.CurrentDirectory, "C:\\users");
-            Directory.CreateDirectory(Path.Combine(users, "admin", "sub"));
-            File.WriteAllText(Path.Combine(users, "admin", "sub", "f.txt"), "");
-            File.WriteAllText(Path.Combine(users, "admin", "g.jpg"), "");
             DrawBoundingCubes cubes = null;
             try
             {
                 game.Ui(() => game.Game.Components.Add(cubes = new DrawBoundingCubes(game.Game)));
                 game.Frames(2);
                 List<GraphicalNode> tree = ((CreateGraphicsTree)Field(cubes, "cgt")).gTree;
-                Assert.Equal(4, Count(tree));
-                Assert.Equal(4, ((ICollection)Field(cubes, "cubeList")).Count);
+                Assert.Equal(game.Root, tree[0].Name);
+                Assert.Equal(11, Count(tree));
+                Assert.Equal(11, ((ICollection)Field(cubes, "cubeList")).Count);
             }
             finally
             {
                 game.Ui(() => cubes?.Dispose());
-                Directory.Delete(users, true);
             }
         }
     }

@@ -38,6 +38,29 @@ namespace _3D_FileExplorer.Tests
         }
 
         [Fact]
+        public void ThePointerAtTheTopEdgeTurnsTheCameraWithoutStretchingIt()
+        {
+            game.Load(game.Root);
+            Fe.par.keyBoardControl = false;
+            try
+            {
+                Vector3 direction = Fe.camera.cameraDirection;
+                int x = Fe.canvas.Width / 2;
+                game.Mouse("OnMouseDown", MouseButtons.Right, x, 5);   // the canvas takes the focus
+                game.Mouse("OnMouseUp", MouseButtons.Right, x, 5);
+                game.Mouse("OnMouseMove", MouseButtons.None, x, 5);
+                game.Frames(100);
+                Assert.NotEqual(direction, Fe.camera.cameraDirection);
+                Assert.Equal(1f, Fe.camera.cameraDirection.Length(), 3);
+                Assert.Equal(1f, Fe.camera.cameraUp.Length(), 3);
+            }
+            finally
+            {
+                Fe.par.keyBoardControl = true;
+            }
+        }
+
+        [Fact]
         public void ClickedCubeShowsItsFilesInPagesOf96AndADoubleClickOpensOne()
         {
             string many = Path.Combine(game.Root, "many");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -50,6 +51,19 @@ namespace _3D_FileExplorer.Tests
             Assert.Equal("jpg", dp.GetType(Path.Combine(docs, "c.JPG")));
             Assert.Equal(game.Root, dp.GetAncestorsPath(docs));
             Assert.ThrowsAny<Exception>(() => dp.GetAncestorsPath("/"));
+
+            // a real name that holds a variable's name is not expanded, nor is the rest of the listing lost
+            string odd = Directory.CreateDirectory(game.Root + "-odd").FullName;
+            File.WriteAllText(Path.Combine(odd, "%fe_test_root%.txt"), "");
+            File.WriteAllText(Path.Combine(odd, "b.txt"), "");
+            try
+            {
+                Assert.Equal(new[] { "%fe_test_root%.txt", "b.txt" }, dp.getChildrenOfNode(odd).Select(n => n.ShortName));
+            }
+            finally
+            {
+                Directory.Delete(odd, true);
+            }
         }
 
         [Fact]

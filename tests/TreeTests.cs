@@ -54,7 +54,7 @@ namespace _3D_FileExplorer.Tests
         {
             string music = Path.Combine(game.Root, "music");
             string outline = new TreeCreator(new FileSystemDataProvider()).Build(music, 2)[0].PrintIndent("");
-            Assert.Equal("<music>\n    <rock>\n        y.mp3\n    x.mp3\n", outline.Replace("\r", ""));
+            Assert.Equal("<music>\n  <rock>\n    y.mp3\n  x.mp3\n", outline.Replace("\r", ""));
         }
     }
 }
