@@ -35,7 +35,7 @@ namespace _3D_FileExplorer
             List<Node> tree = treeCreator.Build(root, branchLevel);
             TypeTreeConversion(gTree,tree);
 
-            CalcualteBranchLevel(gTree,branchLevel);
+            CalculateBranchLevel(gTree,branchLevel);
 
             Rating r = CalculateWeight(gTree[0], new Rating(0f, 0f));
             gTree[0].rotation *= Microsoft.Xna.Framework.Matrix.CreateRotationX(-Microsoft.Xna.Framework.MathHelper.PiOver2) * oRotation;
@@ -95,8 +95,8 @@ namespace _3D_FileExplorer
                 }    
                 else
                 {
-                   rt.rCount += CaltulateNodeTypesRating(branch.Branch[i].Name, branch.Branch[i].Type).rCount;
-                   rt.numFiles += CaltulateNodeTypesRating(branch.Branch[i].Name, branch.Branch[i].Type).numFiles;
+                   rt.rCount += CalculateNodeTypesRating(branch.Branch[i].Name, branch.Branch[i].Type).rCount;
+                   rt.numFiles += CalculateNodeTypesRating(branch.Branch[i].Name, branch.Branch[i].Type).numFiles;
                 }
             }
             if (branch.Dir && rt.numFiles!=0) 
@@ -106,7 +106,7 @@ namespace _3D_FileExplorer
             return rt;
         }
 
-        private Rating CaltulateNodeTypesRating(string id, string type)
+        private Rating CalculateNodeTypesRating(string id, string type)
         {
             Rating rt;
             rt.numFiles = nodeTypes[int.Parse(id)][type].Count;
@@ -114,7 +114,7 @@ namespace _3D_FileExplorer
             return rt;
         }
 
-        private void CalcualteBranchLevel(List<GraphicalNode> branch, int branchLevel)
+        private void CalculateBranchLevel(List<GraphicalNode> branch, int branchLevel)
         {
             for(int i=0; i < branch.Count; i++)
             {
@@ -125,7 +125,7 @@ namespace _3D_FileExplorer
                 else
                 {
                     branch[i].Branchlevel = branchLevel;
-                    CalcualteBranchLevel(branch[i].Branch,branchLevel -1);
+                    CalculateBranchLevel(branch[i].Branch,branchLevel -1);
                 }
             }
         }

@@ -230,7 +230,7 @@ namespace _3D_FileExplorer
                     if (enableCameraAnimation == true)
                     {
                         CameraAnimation ca = new CameraAnimation(Fe.camera, tempCylTree[0].center,
-                         tempCylTree[0].boudingSphere.Radius, tempCylTree[0].rotation.Up, Game, true);
+                         tempCylTree[0].boundingSphere.Radius, tempCylTree[0].rotation.Up, Game, true);
                         Game.Components.Add(ca);
                         enableCameraAnimation = false;
                     }
@@ -238,7 +238,7 @@ namespace _3D_FileExplorer
                 if (levelUpSetCamera == true)
                 {
                     CameraAnimation ca = new CameraAnimation(Fe.camera, tempCylTree[0].center,
-                         tempCylTree[0].boudingSphere.Radius, tempCylTree[0].rotation.Up, Game, false);
+                         tempCylTree[0].boundingSphere.Radius, tempCylTree[0].rotation.Up, Game, false);
                     Game.Components.Add(ca);
                     levelUpSetCamera = false;
                 }

@@ -29,7 +29,7 @@ namespace _3D_FileExplorer
             indices.AddRange(new ushort[] { 0, 1, 2, 0, 2, 3 });
 
             LoadBuffer();
-            CreateBoudingSphere();
+            CreateBoundingSphere();
             this.center = center;
         }
 

@@ -14,7 +14,7 @@ namespace _3D_FileExplorer
             foreach (Primitives p in primitives)
             {
                 // the bounding sphere rules out what the ray misses
-                if (p.pvertices.Count == 0 || ray.Intersects(p.boudingSphere.Transform(p.fulltransform)) == null)
+                if (p.pvertices.Count == 0 || ray.Intersects(p.boundingSphere.Transform(p.fulltransform)) == null)
                     continue;
 
                 for (int i = 0; i + 2 < p.indices.Count; i += 3)

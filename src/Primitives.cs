@@ -19,7 +19,7 @@ namespace _3D_FileExplorer
         public List<VertexPositionColorTexture> vertices = new List<VertexPositionColorTexture>();
         public List<ushort> indices = new List<ushort>();
         public bool picked;
-        public BoundingSphere boudingSphere;
+        public BoundingSphere boundingSphere;
         public string shortName;
         public List<Vector3> pvertices = new List<Vector3>();
         public string type;
@@ -55,10 +55,10 @@ namespace _3D_FileExplorer
             vertexBuffer.SetData(vertices.ToArray());
         }
 
-        public void CreateBoudingSphere()
+        public void CreateBoundingSphere()
         {
-            boudingSphere = BoundingSphere.CreateFromPoints(pvertices);
-            center = Vector3.Transform(boudingSphere.Center, fulltransform);
+            boundingSphere = BoundingSphere.CreateFromPoints(pvertices);
+            center = Vector3.Transform(boundingSphere.Center, fulltransform);
         }
         public virtual void LoadBuffer()
         {
@@ -103,7 +103,7 @@ namespace _3D_FileExplorer
             CreateVertices(height, radius, faces, origin, color);
             CreateIndices();
             LoadBuffer();
-            CreateBoudingSphere();
+            CreateBoundingSphere();
         }
 
         void CreateVertices(float height, float radius, int faces, Vector3 origin, Color color)
@@ -218,7 +218,7 @@ namespace _3D_FileExplorer
             cubePrimitivesCount++;
             CreateVertices(cubeSide);
             LoadBuffer();
-            CreateBoudingSphere();
+            CreateBoundingSphere();
         }
 
 
