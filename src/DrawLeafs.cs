@@ -61,18 +61,18 @@ namespace _3D_FileExplorer
 
         private Picking pick;
 
-        private string rootCylinderPatch;
+        private string rootCylinderPath;
 
         Cylinder background;
 
-        public DrawLeafs(Primitives pickedCube, string rootCylinderPatch, Game game)
+        public DrawLeafs(Primitives pickedCube, string rootCylinderPath, Game game)
             : base(game)
         {
             
 
             Interface.messageBoard = "";
 
-            this.rootCylinderPatch = rootCylinderPatch;
+            this.rootCylinderPath = rootCylinderPath;
 
             id = short.Parse(pickedCube.name);
             type = pickedCube.type;
@@ -434,7 +434,7 @@ namespace _3D_FileExplorer
                         previousGameTime = gameTime.TotalGameTime.TotalMilliseconds;
 
                         int direction;
-                        pickedLeaf = kControl.LeafUpdate(gLeafs, rootCylinderPatch, out direction);
+                        pickedLeaf = kControl.LeafUpdate(gLeafs, rootCylinderPath, out direction);
 
                         if (direction == 2)
                         {

@@ -90,7 +90,7 @@ namespace _3D_FileExplorer
         
         public List<VertexPositionColorTexture> topBaseLines=new List<VertexPositionColorTexture>();
         public List<VertexPositionColorTexture> bottomBaseLines = new List<VertexPositionColorTexture>();
-        public Cylinder(Matrix translation, Matrix rotation, Color color, string name,string shortName,string type,long id,float weight, int isLast,float height, float radius, int faces, Vector3 origin, int branchLevel)
+        public Cylinder(Matrix translation, Matrix rotation, Color color, string name,string shortName,string type,long id,float weight, int filesCount,float height, float radius, int faces, Vector3 origin, int branchLevel)
             : base(translation, rotation, color, name, shortName, type, id, weight)
         {
             this.height = height;
@@ -98,7 +98,7 @@ namespace _3D_FileExplorer
             this.faces = faces;
             this.origin = origin;
             this.branchLevel = branchLevel;
-            if (isLast == 0) { this.isLast = true; }
+            if (filesCount == 0) { this.isLast = true; }
             cylinderPrimitivesCount++;
             CreateVertices(height, radius, faces, origin, color);
             CreateIndices();
