@@ -59,10 +59,7 @@ namespace _3D_FileExplorer
 
             using (TextReader ReadFileStream = new StreamReader(Environment.CurrentDirectory + "/XMLfiles/contentRating.xml"))
             {
-                ContentRating cr = (ContentRating)serializer.Deserialize(ReadFileStream);
-                ReadFileStream.Close(); // obligatorio cerrar 
-
-                return cr;
+                return (ContentRating)serializer.Deserialize(ReadFileStream);
             }
         }
     }    

@@ -341,12 +341,12 @@ namespace _3D_FileExplorer
 
         private Microsoft.Xna.Framework.Matrix X_plus(Microsoft.Xna.Framework.Matrix rotation)
         {
-            return rotation = rotation * Microsoft.Xna.Framework.Matrix.CreateRotationZ(-Microsoft.Xna.Framework.MathHelper.PiOver2);
+            return rotation * Microsoft.Xna.Framework.Matrix.CreateRotationZ(-Microsoft.Xna.Framework.MathHelper.PiOver2);
         }
 
         private Microsoft.Xna.Framework.Matrix X_minus(Microsoft.Xna.Framework.Matrix rotation)
         {
-            return rotation = rotation * Microsoft.Xna.Framework.Matrix.CreateRotationZ(Microsoft.Xna.Framework.MathHelper.PiOver2);
+            return rotation * Microsoft.Xna.Framework.Matrix.CreateRotationZ(Microsoft.Xna.Framework.MathHelper.PiOver2);
         }
 
         private Microsoft.Xna.Framework.Matrix Y_plus(Microsoft.Xna.Framework.Matrix rotation)
@@ -356,17 +356,17 @@ namespace _3D_FileExplorer
 
         private Microsoft.Xna.Framework.Matrix Y_minus(Microsoft.Xna.Framework.Matrix rotation)
         {
-            return rotation = rotation * Microsoft.Xna.Framework.Matrix.CreateRotationZ(Microsoft.Xna.Framework.MathHelper.Pi);
+            return rotation * Microsoft.Xna.Framework.Matrix.CreateRotationZ(Microsoft.Xna.Framework.MathHelper.Pi);
         }
 
         private Microsoft.Xna.Framework.Matrix Z_plus(Microsoft.Xna.Framework.Matrix rotation)
         {
-            return rotation = rotation * Microsoft.Xna.Framework.Matrix.CreateRotationX(-Microsoft.Xna.Framework.MathHelper.PiOver2);
+            return rotation * Microsoft.Xna.Framework.Matrix.CreateRotationX(-Microsoft.Xna.Framework.MathHelper.PiOver2);
         }
 
         private Microsoft.Xna.Framework.Matrix Z_minus(Microsoft.Xna.Framework.Matrix rotation)
         {
-            return rotation = rotation * Microsoft.Xna.Framework.Matrix.CreateRotationX(Microsoft.Xna.Framework.MathHelper.PiOver2);
+            return rotation * Microsoft.Xna.Framework.Matrix.CreateRotationX(Microsoft.Xna.Framework.MathHelper.PiOver2);
         }
 
         private void CalculateBb(List<GraphicalNode> branch)

@@ -51,7 +51,7 @@ namespace _3D_FileExplorer
             position.Y = Mouse.GetState().Y;
             if (Game.IsActive)
             {
-                cursorRay = CalculateCursorRay(Fe.camera.projection, Fe.camera.view, ((Fe)Game).GraphicsDevice);
+                cursorRay = CalculateCursorRay(Fe.camera.projection, Fe.camera.view, GraphicsDevice);
             }
             base.Update(gameTime);
         }

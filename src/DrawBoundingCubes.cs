@@ -67,7 +67,7 @@ namespace _3D_FileExplorer
         public override void Draw(GameTime gameTime)
         {
             foreach (BoundingCube cube in cubeList)
-              cube.Draw(effect, Fe.camera, ((Fe)Game).GraphicsDevice);
+              cube.Draw(effect, Fe.camera, GraphicsDevice);
 
             
             base.Draw(gameTime);

@@ -109,7 +109,7 @@ namespace _3D_FileExplorer
         {
             //ray for picking
             rayline[0] = new VertexPositionColorTexture(Cursor.cursorRay.Position, Color.Green, new Vector2(0, 0));
-            rayline[1] = new VertexPositionColorTexture((Vector3)Cursor.cursorRay.Direction, Color.Green, new Vector2(0, 0));
+            rayline[1] = new VertexPositionColorTexture(Cursor.cursorRay.Direction, Color.Green, new Vector2(0, 0));
 
             if (Fe.leftButtonClick == true && pickedPrimitive != null)
                 if (Fe.par.keyBoardControl == false)

@@ -157,8 +157,8 @@ namespace _3D_FileExplorer
             int i = 0;
             float iAngle = startAngle;
             end = eEnd;
-            float cosine = (float)Math.Cos((double)startAngle);
-            float sine = (float)Math.Sin((double)startAngle);
+            float cosine = (float)Math.Cos(startAngle);
+            float sine = (float)Math.Sin(startAngle);
 
             if (end > max) end = max;
 
@@ -171,8 +171,8 @@ namespace _3D_FileExplorer
                 if (i % 6 == 0)
                 {
                     iAngle -= MathHelper.ToRadians(360f / 16); // 16 is total amount of leaf rows. 
-                    cosine = (float)Math.Cos((double)iAngle); ;
-                    sine = (float)Math.Sin((double)iAngle);
+                    cosine = (float)Math.Cos(iAngle);
+                    sine = (float)Math.Sin(iAngle);
                     x = -0.75f;
                 }
 
@@ -324,17 +324,16 @@ namespace _3D_FileExplorer
 
         private Matrix Rotate(float angle, string axis, Matrix branchTranslation)
         {
-            Matrix result = Matrix.Identity;
             switch (axis)
             {
                 case "X":
-                    return result = Matrix.Invert(branchTranslation) * Matrix.CreateRotationX(angle) * branchTranslation;
+                    return Matrix.Invert(branchTranslation) * Matrix.CreateRotationX(angle) * branchTranslation;
 
                 case "Y":
-                    return result = Matrix.Invert(branchTranslation) * Matrix.CreateRotationY(angle) * branchTranslation;
+                    return Matrix.Invert(branchTranslation) * Matrix.CreateRotationY(angle) * branchTranslation;
 
                 case "Z":
-                    return result = Matrix.Invert(branchTranslation) * Matrix.CreateRotationZ(angle) * branchTranslation;
+                    return Matrix.Invert(branchTranslation) * Matrix.CreateRotationZ(angle) * branchTranslation;
             }
             return Matrix.Identity;
         }

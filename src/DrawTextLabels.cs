@@ -34,10 +34,8 @@ namespace _3D_FileExplorer
         {
             int cylinderBranchLevel = ((Cylinder)cylTree[0]).branchLevel;
 
-            foreach (Primitives p in cylTree)
+            foreach (Primitives actualPrimitive in cylTree)
             {
-                Primitives actualPrimitive = p;
-
                 float camDistance = Vector3.Distance(Fe.camera.cameraPosition, actualPrimitive.center);
                 float outScale = 15.0f / camDistance;
                 if (outScale > 1.5f) outScale = 1.5f;
@@ -61,10 +59,8 @@ namespace _3D_FileExplorer
                 }
             }
 
-            foreach (Primitives p in cylTree)
+            foreach (Primitives actualPrimitive in cylTree)
             {
-                Primitives actualPrimitive = p;
-
                 if (actualPrimitive is Cylinder)
                 {
                     float camDistance = Vector3.Distance(Fe.camera.cameraPosition, actualPrimitive.center);

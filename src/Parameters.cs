@@ -57,10 +57,7 @@ namespace _3D_FileExplorer
             XmlSerializer xs = new XmlSerializer(typeof(Parameters));
             using (TextReader tr = new StreamReader(Environment.CurrentDirectory + @"/XMLfiles/parameters.xml"))
             {
-                Parameters parameters = ((Parameters)xs.Deserialize(tr));
-
-                tr.Close();
-                return parameters;
+                return (Parameters)xs.Deserialize(tr);
             }
         }
     }

@@ -110,8 +110,7 @@ namespace _3D_FileExplorer
         {
             
             int i;
-            int bufferIndex=0;
-            float angle = 0,degreesAngle=0;
+            float angle = 0;
             float w = 2 * MathHelper.Pi / faces;
             fulltransform = rotation * translation;
 
@@ -127,7 +126,6 @@ namespace _3D_FileExplorer
             for (i = 0; i < faces; i++)
             {
                 angle += w;
-                degreesAngle = MathHelper.ToDegrees(angle);
                 float x = (float)Math.Cos(angle);
                 float z = (float)Math.Sin(angle);
 
