@@ -276,7 +276,7 @@ namespace _3D_FileExplorer
             if (Fe.mouseWheelState > scrollWheelValue)
             {
                 scrollWheelValue = Fe.mouseWheelState;
-                startAngle += 0.09817477f;
+                startAngle += MathHelper.ToRadians(5.625f);
 
                 for (int i = 0; i < gLeafs.Count; i++)
                 {
@@ -286,7 +286,7 @@ namespace _3D_FileExplorer
             if (Fe.mouseWheelState < scrollWheelValue)
             {
                 scrollWheelValue = Fe.mouseWheelState;
-                startAngle -= 0.09817477f;
+                startAngle -= MathHelper.ToRadians(5.625f);
                 // set rotation for every object.
                 for (int i = 0; i < gLeafs.Count; i++)
                 {

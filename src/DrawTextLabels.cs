@@ -82,7 +82,7 @@ namespace _3D_FileExplorer
                                     screenSpace2D.X = screenSpace.X;
                                     screenSpace2D.Y = screenSpace.Y;
 
-                                    float size = 0.083333336f * actualPrimitive.weight * outScale;
+                                    float size = 1f / 12 * actualPrimitive.weight * outScale;
 
                                     Vector2 backScale = new Vector2();
                                     backScale.X = actualPrimitive.shortName.Length * 0.0065f * (1.5f - actualPrimitive.shortName.Length * 0.05f) * actualPrimitive.weight * outScale;
@@ -144,7 +144,7 @@ namespace _3D_FileExplorer
                                     screenSpace2D.X = screenSpace.X;
                                     screenSpace2D.Y = screenSpace.Y;
 
-                                    float size = 0.14285714f * actualPrimitive.weight * outScale;
+                                    float size = 1f / 7 * actualPrimitive.weight * outScale;
 
                                     Vector2 backScale = new Vector2();
                                     backScale.X = actualPrimitive.shortName.Length * 0.012f * (1.5f - actualPrimitive.shortName.Length * 0.05f) * actualPrimitive.weight * outScale;

@@ -310,15 +310,15 @@ namespace _3D_FileExplorer
         {
             if (Math.Abs(rotation.Up.Z) == 1)
             {
-                rotation = Matrix.CreateRotationX(-(MathHelper.Pi / 2));
+                rotation = Matrix.CreateRotationX(-MathHelper.PiOver2);
             }
             if (Math.Abs(rotation.Up.Y) == 1)
             {
-                rotation = Matrix.CreateRotationX(-(MathHelper.Pi)) * Matrix.CreateRotationY(MathHelper.Pi / 2);
+                rotation = Matrix.CreateRotationX(-MathHelper.Pi) * Matrix.CreateRotationY(MathHelper.PiOver2);
             }
             if (Math.Abs(rotation.Up.X) == 1)
             {
-                rotation = Matrix.CreateRotationZ(MathHelper.Pi / 2) * Matrix.CreateRotationX(-(MathHelper.Pi / 2));
+                rotation = Matrix.CreateRotationZ(MathHelper.PiOver2) * Matrix.CreateRotationX(-MathHelper.PiOver2);
             }
         }
 
