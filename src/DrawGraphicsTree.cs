@@ -315,21 +315,21 @@ namespace _3D_FileExplorer
 
         private void DrawMouseLabel()
         {
-            Vector2 temp;
-            temp.X = Mouse.GetState().X + 13;
-            temp.Y = Mouse.GetState().Y + 10;
+            Vector2 labelPosition;
+            labelPosition.X = Mouse.GetState().X + 13;
+            labelPosition.Y = Mouse.GetState().Y + 10;
             if (pickedPrimitive != null)
             {
                 if (pickedPrimitive is Cylinder)
                 {
                     Interface.messageBoard = dp.GetNoDotsShortName(pickedPrimitive.name);
-                    Interface.SetMessageBoardPosition2D(temp);
+                    Interface.SetMessageBoardPosition2D(labelPosition);
 
                 }
                 else
                 {
                     Interface.messageBoard = pickedPrimitive.type;
-                    Interface.SetMessageBoardPosition2D(temp);
+                    Interface.SetMessageBoardPosition2D(labelPosition);
                 }
 
             }

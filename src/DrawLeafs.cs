@@ -112,25 +112,25 @@ namespace _3D_FileExplorer
             base.Initialize();
         }
 
-        void createBackground(Primitives rootCylinder)
+        void createBackground(Primitives pickedCube)
         {
-            Matrix temp = translation;
+            Matrix backgroundTranslation = translation;
 
             switch (axis)
             {
                 case "X":
-                    temp *= Matrix.CreateTranslation(new Vector3(9f, 0f, 0f));
+                    backgroundTranslation *= Matrix.CreateTranslation(new Vector3(9f, 0f, 0f));
                     break;
                 case "Y":
-                    temp *= Matrix.CreateTranslation(new Vector3(0f, 9f, 0f));
+                    backgroundTranslation *= Matrix.CreateTranslation(new Vector3(0f, 9f, 0f));
                     break;
                 case "Z":
-                    temp *= Matrix.CreateTranslation(new Vector3(0f, 0f, 9f));
+                    backgroundTranslation *= Matrix.CreateTranslation(new Vector3(0f, 0f, 9f));
                     break;
 
             }
 
-            background = new Cylinder(temp, rootCylinder.rotation, new Color(Color.White, (byte)50),
+            background = new Cylinder(backgroundTranslation, pickedCube.rotation, new Color(Color.White, (byte)50),
             "", "", "", 777, 1.0f, 0, 18f, 9.8f, 50, Vector3.Zero, 0);
         }
 
@@ -235,17 +235,17 @@ namespace _3D_FileExplorer
             camera.cameraUp = axis == "Y" ? new Vector3(-1f, 0f, 0f) : new Vector3(0f, 1f, 0f);
         }
 
-        public string FindAxis(Primitives pickedCylinder)
+        public string FindAxis(Primitives pickedCube)
         {
-            if (Math.Abs(pickedCylinder.rotation.Up.X) == 1)
+            if (Math.Abs(pickedCube.rotation.Up.X) == 1)
             {
                 return "X";
             }
-            else if (Math.Abs(pickedCylinder.rotation.Up.Y) == 1)
+            else if (Math.Abs(pickedCube.rotation.Up.Y) == 1)
             {
                 return ("Y");
             }
-            else if (Math.Abs(pickedCylinder.rotation.Up.Z) == 1)
+            else if (Math.Abs(pickedCube.rotation.Up.Z) == 1)
             {
                 return ("Z");
             }

@@ -19,14 +19,14 @@ namespace _3D_FileExplorer
 
         public KeyboardControl()
         {
-            Fe.canvas.KeyDown += new KeyEventHandler(Panel_KeyPress);
+            Fe.canvas.KeyDown += new KeyEventHandler(Panel_KeyDown);
 
         }
 
 
 
 
-        private void Panel_KeyPress(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void Panel_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if(e.KeyCode == Keys.W || e.KeyCode == Keys.Up) //keys that move the finger along the list
             {
